@@ -1404,7 +1404,7 @@ public class Grid_script : MonoBehaviour
         {
             GameObject TestNOOB = mainCamera_Script.Test_0.transform.GetChild(0).gameObject;
             bool b = false;
-            if (UnitySingleton<Languages>.Instance.language == Language.ch)
+            if (UnitySingleton<Languages>.Instance.language == Language.Chinese)
             {
                 b = true;
             }

@@ -1,0 +1,9 @@
+/// <summary>
+/// A*搜尋出的行走方向
+/// </summary>
+public enum SearchDirection
+{
+    Down,
+    Left,
+    Right
+}
