@@ -16,7 +16,11 @@ public static class Program
         PlayerPrefs.FilePath = Path.GetFullPath("playerprefs.txt");
         Layouts.Register();
         EngineHost.Start("Scenes/StartScene");
-        TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
+        Run(args.Length > 0 ? new StreamReader(args[0]) : Console.In);
+    }
+
+    public static void Run(TextReader input)
+    {
         string line;
         while (!EngineHost.QuitRequested && (line = input.ReadLine()) != null)
         {
@@ -33,7 +37,7 @@ public static class Program
                     if (parts[0] == "tap") EngineHost.Touch(go);
                     else if (go.GetComponent<Button>() != null) go.GetComponent<Button>().onClick.Invoke();
                     else { Console.WriteLine("no button at " + arg); break; }
-                    EngineHost.Frame(1f / 60);
+                    Step();
                     break;
                 case "wait":
                     float s;
@@ -43,7 +47,7 @@ public static class Program
                 case "focus":
                     if (arg != "on" && arg != "off") { Console.WriteLine("focus on or focus off"); break; }
                     EngineHost.Focus(arg == "on");
-                    EngineHost.Frame(1f / 60);
+                    Step();
                     break;
                 case "quit": return;
                 default: Console.WriteLine("unknown command: " + parts[0]); break;
@@ -51,8 +55,16 @@ public static class Program
         }
     }
 
-    // Every active object by its path; a repeated path gets #2, #3, ...
-    static Dictionary<string, GameObject> Paths()
+    // One frame after a touch; when it loaded a scene, one more, so that the new scene has started.
+    static void Step()
+    {
+        int loads = EngineHost.SceneLoads;
+        EngineHost.Frame(1f / 60);
+        if (EngineHost.SceneLoads != loads) EngineHost.Frame(1f / 60);
+    }
+
+    /// <summary>Every active object by its path; a repeated path gets #2, #3, ...</summary>
+    public static Dictionary<string, GameObject> Paths()
     {
         var paths = new Dictionary<string, GameObject>();
         foreach (GameObject g in EngineHost.SceneObjects.Where(g => g.activeInHierarchy))

@@ -225,7 +225,7 @@ public class EnemyController : BaseNPCControl
         switch (collision.tag)
         {
             case "Bomb":
-                if (IsPriate && !inFrozen && !collision.name.Equals("RoadBlock (Clone)") && !collision.name.Equals("Kill"))
+                if (IsPriate && !inFrozen && !collision.name.Equals("RoadBlock(Clone)") && !collision.name.Equals("Kill"))
                 {
                     if(transform.GetChild(0).GetComponent<EnemyPriateWeapon>().IsBack)
                     {

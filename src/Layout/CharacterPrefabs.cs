@@ -1,9 +1,9 @@
 /*
  * 角色和道具预制体: NPCPrefab/*, the Water/Fire/OilCreatPoint elements and bgProp/*, laid out in code with what
  * the scripts on them look up. Grid_script puts a character or an item at cell-local (-0.5, -1): a solid box
- * 0.8 x 0.9 on it rests on the cell's floor (top at -1.45). Layers: Player 10 and pigs 12 (the captain's rays see 10|12|17|22),
- * people, pirate, captain and treasure 9 (their controllers' layer), Bomb 13, chairs, candles and elements 16
- * (hazard walls ignore it).
+ * 0.8 x 0.9 on it rests on the cell's floor (top at -1.45). Layers: Player 10 and pigs 12 (the captain's rays
+ * see 10|12|17|22), people, pirate, captain and treasure 9 (their controllers' layer), Bomb 13, chairs, candles
+ * and elements 16 (hazard walls ignore it).
  */
 using UnityEngine;
 
@@ -34,12 +34,12 @@ public static class CharacterPrefabs
         EngineHost.RegisterPrefab("bgProp/OilBombExp", () => new GameObject("OilBombExp"));
         EngineHost.RegisterPrefab("bgProp/Chair", Chair);
         EngineHost.RegisterPrefab("bgProp/Candel", Candel);
-        EngineHost.RegisterPrefab("bgProp/Vase", () => Prop("Vase", typeof(SpriteRenderer)));
-        EngineHost.RegisterPrefab("bgProp/Windows", () => Prop("Windows"));
-        EngineHost.RegisterPrefab("bgProp/Table", () => Prop("Table"));
-        EngineHost.RegisterPrefab("bgProp/SChain", () => Prop("SChain", typeof(Animator)));
-        EngineHost.RegisterPrefab("bgProp/Door", () => Prop("Door"));
-        EngineHost.RegisterPrefab("bgProp/Barrel", () => Prop("Barrel"));
+        EngineHost.RegisterPrefab("bgProp/Vase", () => new GameObject("Vase", typeof(SpriteRenderer)));
+        EngineHost.RegisterPrefab("bgProp/Windows", () => new GameObject("Windows"));
+        EngineHost.RegisterPrefab("bgProp/Table", () => new GameObject("Table"));
+        EngineHost.RegisterPrefab("bgProp/SChain", () => new GameObject("SChain", typeof(Animator)));
+        EngineHost.RegisterPrefab("bgProp/Door", () => new GameObject("Door"));
+        EngineHost.RegisterPrefab("bgProp/Barrel", () => new GameObject("Barrel"));
     }
 
     static GameObject Player()
@@ -89,11 +89,12 @@ public static class CharacterPrefabs
     static GameObject Captin()
     {
         GameObject o = Npc("EnemyCaptin", "Captin", 9);
-        // 锁链: 攻击时打开; 碰撞盒的偏移一直是 -3, 放在前方 4.05 处, 盖住前方 0.45 到 1.65 (不碰到邻格的 FallDown)
-        GameObject chain = Child(o, "Chain", 4.05f, 0);
+        // 锁链: 攻击时打开; 碰撞盒的偏移一直是 (-3, 0): 盖住前方 0.45 到 2.65 (够到邻格站着的角色),
+        // 贴着脚下 (-0.42 到 -0.32), 碰不到地板和格子的 FallDown
+        GameObject chain = Child(o, "Chain", 4.55f, -0.37f);
         chain.tag = "Enemy";
         chain.AddComponent<Animator>();
-        Box(chain, 1.2f, 0.6f, true).offset = new Vector2(-3, 0);
+        Box(chain, 2.2f, 0.1f, true).offset = new Vector2(-3, 0);
         chain.AddComponent<EnemyCaptinChainCtrl>();
         o.AddComponent<EnemyCaptinControl>();
         o.AddComponent<EnemyCaptinAnimCtrl>();
@@ -143,20 +144,21 @@ public static class CharacterPrefabs
         return o;
     }
 
-    // 水、火、油: 落到地板上的一层, 比两边的墙窄 (火烧到碰到的物品); 触发区 ElementTrigger 盖住格子下半部 (油让角色变慢, 水灭蜡烛)
+    // 水、火、油: 落到地板上的一层, 比两边的墙窄 (火烧掉碰到的物品); 触发区 ElementTrigger 从它下面 0.2
+    // 盖到格子中间以上 (油让角色变慢, 水灭蜡烛, 火点着椅子和蜡烛)
     static GameObject Element(string name, string tag, ElementType type)
     {
         GameObject o = Obj(name, tag, 16);
         o.AddComponent<Rigidbody2D>();
         Box(o, 1.8f, 0.2f, false).offset = new Vector2(-0.5f, 0);
-        GameObject trigger = Child(o, "ElementTrigger", -0.5f, 0.8f);
+        GameObject trigger = Child(o, "ElementTrigger", -0.5f, 0.7f);
         trigger.tag = tag;
-        trigger.layer = 16;
-        Box(trigger, 2.6f, 1.8f, true);
+        Box(trigger, 2.6f, 2, true);
         o.AddComponent<ElementPixScript>().type = type;
         return o;
     }
 
+    // 椅子: 本体会掉落、被加热; 子物体的触发区碰到火、爆炸、水和油
     static GameObject Chair()
     {
         GameObject o = Obj("Chair", "Untagged", 16);
@@ -164,10 +166,10 @@ public static class CharacterPrefabs
         o.AddComponent<Rigidbody2D>();
         Box(o, 0.8f, 0.8f, false);
         o.AddComponent<bgPropChair_script>().IsParent = true;
-        GameObject fire = Child(o, "ChairTrigger", 0, 0);
-        fire.layer = 16;
-        Box(fire, 0.8f, 0.8f, true);
-        fire.AddComponent<bgPropChair_script>();
+        GameObject inner = Child(o, "ChairTrigger", 0, 0);
+        inner.layer = 16;
+        Box(inner, 0.8f, 0.8f, true);
+        inner.AddComponent<bgPropChair_script>();
         return o;
     }
 
@@ -178,11 +180,6 @@ public static class CharacterPrefabs
         Box(o, 0.4f, 0.8f, true);
         o.AddComponent<bgPropCandel>();
         return o;
-    }
-
-    static GameObject Prop(string name, params System.Type[] components)
-    {
-        return new GameObject(name, components);
     }
 
     // 角色: 图片 (冰冻时变色)、动画、音效、会掉落的刚体和 0.8 x 0.9 的碰撞盒

@@ -9,5 +9,8 @@ public static class Layouts
         SceneLayouts.Register();
         BoardPrefabs.Register();
         CharacterPrefabs.Register();
+        // 物理层碰撞矩阵: 背景道具和液体 (16) 不挡角色 (9, 10, 12, 冰冻 19)
+        foreach (int layer in new[] { 9, 10, 12, 19 })
+            UnityEngine.Physics2D.IgnoreLayerCollision(16, layer);
     }
 }

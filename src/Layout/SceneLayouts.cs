@@ -24,6 +24,9 @@ public static class SceneLayouts
         Camera camera = MainCamera();
         Transform gridS = new GameObject("GridS").transform;
         AudioSource bgm = new GameObject("BGM_obj").AddComponent<AudioSource>();
+        // 先于菜单: MainCamera_script.Awake 给新存档设 Next 和 max, 关卡列表的 Awake 要读到
+        MainCamera_script main = Singleton(true, camera, gridS, bgm);
+        main.JsonFile = Resources.Load<TextAsset>("Json/StartScene");
 
         GameObject canvas = Ui(null, "MainCanvas");
         canvas.AddComponent<AudioSource>();
@@ -52,9 +55,6 @@ public static class SceneLayouts
         Label(tips, "ClearAllTipsText");
         Btn(tips, "ClearCancel", true).onClick.AddListener(() => tips.SetActive(false));
         clearAll.onClick.AddListener(() => tips.SetActive(true));
-
-        MainCamera_script main = Singleton(true, camera, gridS, bgm);
-        main.JsonFile = Resources.Load<TextAsset>("Json/StartScene");
     }
 
     /// <summary>

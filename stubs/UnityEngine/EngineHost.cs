@@ -28,6 +28,7 @@ namespace UnityEngine
         /// <summary>Set by Application.Quit.</summary>
         public static bool QuitRequested;
         public static string ActiveScene { get; private set; }
+        public static int SceneLoads { get; private set; }
 
         public static void RegisterScene(string sceneName, Action build) => scenes[sceneName] = build;
         public static void RegisterPrefab(string path, Func<GameObject> build) => prefabBuilders[path] = build;
@@ -76,14 +77,14 @@ namespace UnityEngine
                 try
                 {
                     StartAll();
-                    foreach (MonoBehaviour mb in Behaviours()) if (mb.isActiveAndEnabled) Call(mb, "FixedUpdate");
+                    foreach (MonoBehaviour mb in Behaviours()) if (mb.started && mb.isActiveAndEnabled) Call(mb, "FixedUpdate");
                     Physics2D.Simulate(Time.fixedDeltaTime);
                 }
                 finally { Time.inFixed = false; }
             }
             Time.frameDelta = scaled;
             StartAll();
-            foreach (MonoBehaviour mb in Behaviours()) if (mb.isActiveAndEnabled) Call(mb, "Update");
+            foreach (MonoBehaviour mb in Behaviours()) if (mb.started && mb.isActiveAndEnabled) Call(mb, "Update");
             foreach (MonoBehaviour mb in Behaviours())
             {
                 if (!mb.go.InScene) continue;
@@ -102,10 +103,12 @@ namespace UnityEngine
         static List<MonoBehaviour> Behaviours() =>
             objects.Where(g => g.InScene).SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(m => !m.destroyed).ToList();
 
+        // Start, also for what another Start makes, before any of them gets FixedUpdate or Update.
         static void StartAll()
         {
-            foreach (MonoBehaviour mb in Behaviours())
-                if (!mb.started && mb.awoken && mb.isActiveAndEnabled) { mb.started = true; Call(mb, "Start"); }
+            List<MonoBehaviour> waiting;
+            while ((waiting = Behaviours().Where(mb => !mb.started && mb.awoken && mb.isActiveAndEnabled).ToList()).Count > 0)
+                foreach (MonoBehaviour mb in waiting) { mb.started = true; Call(mb, "Start"); }
         }
 
         internal static void Call(MonoBehaviour mb, string method, params object[] args)
@@ -217,6 +220,7 @@ namespace UnityEngine
             if (!scenes.TryGetValue(name, out Action build)) { Log("No scene named " + name); return; }
             Log("Scene loaded: " + name);
             ActiveScene = name;
+            SceneLoads++;
             Time.levelLoadTime = Time.time;
             int first = objects.Count;
             deferAwake++;
@@ -294,7 +298,7 @@ namespace UnityEngine
                 bool own = t.Assembly == engine;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || f.IsInitOnly) continue;
+                    if (f.IsDefined(typeof(NonSerializedAttribute)) || f.IsInitOnly) continue;
                     if (!own && !((f.IsPublic || f.IsDefined(typeof(SerializeField))) && Serializable(f.FieldType))) continue;
                     f.SetValue(to, Remap(f.GetValue(from), map));
                 }

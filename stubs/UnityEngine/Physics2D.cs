@@ -89,6 +89,17 @@ namespace UnityEngine
         const float ContactGap = 0.02f;
         static HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
 
+        static readonly HashSet<(int, int)> ignored = new HashSet<(int, int)>();
+
+        // The project's layer collision matrix: pairs of layers that neither touch nor trigger each other.
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            if (ignore) { ignored.Add((layer1, layer2)); ignored.Add((layer2, layer1)); }
+            else { ignored.Remove((layer1, layer2)); ignored.Remove((layer2, layer1)); }
+        }
+
+        static bool Ignored(Collider2D a, Collider2D b) => ignored.Contains((a.gameObject.layer, b.gameObject.layer));
+
         static List<Collider2D> Colliders() => EngineHost.objects.Where(g => g.InScene)
             .SelectMany(g => g.GetComponents<Collider2D>()).Where(c => c.enabled).ToList();
 
@@ -139,7 +150,7 @@ namespace UnityEngine
                 own.Box(out Vector2 amin, out Vector2 amax);
                 foreach (Collider2D other in all)
                 {
-                    if (other.isTrigger || other.attachedRigidbody == body) continue;
+                    if (other.isTrigger || other.attachedRigidbody == body || Ignored(own, other)) continue;
                     other.Box(out Vector2 bmin, out Vector2 bmax);
                     if (amin.x < bmax.x - 1e-3f && bmin.x < amax.x - 1e-3f && bmax.y <= amin.y + 0.05f && bmax.y > amin.y + dy)
                     {
@@ -161,7 +172,7 @@ namespace UnityEngine
                 for (int j = i + 1; j < all.Count; j++)
                 {
                     Rigidbody2D rb = all[j].attachedRigidbody;
-                    if (ra == null && rb == null || ra == rb) continue;
+                    if (ra == null && rb == null || ra == rb || Ignored(all[i], all[j])) continue;
                     float gap = all[i].isTrigger || all[j].isTrigger ? 0 : ContactGap;
                     all[j].Box(out Vector2 bmin, out Vector2 bmax);
                     if (amin.x < bmax.x + gap && bmin.x < amax.x + gap && amin.y < bmax.y + gap && bmin.y < amax.y + gap)
