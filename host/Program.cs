@@ -55,12 +55,15 @@ public static class Program
         }
     }
 
-    // One frame after a touch; when it loaded a scene, one more, so that the new scene has started.
+    // One frame after a touch; while a frame loads a scene, one more, so that the new scene has started.
     static void Step()
     {
-        int loads = EngineHost.SceneLoads;
-        EngineHost.Frame(1f / 60);
-        if (EngineHost.SceneLoads != loads) EngineHost.Frame(1f / 60);
+        int loads;
+        do
+        {
+            loads = EngineHost.SceneLoads;
+            EngineHost.Frame(1f / 60);
+        } while (EngineHost.SceneLoads != loads);
     }
 
     /// <summary>Every active object by its path; a repeated path gets #2, #3, ...</summary>
@@ -90,6 +93,8 @@ public static class Program
             if (g.GetComponent<Button>() != null) line += " [button]";
             Image image = g.GetComponent<Image>();
             if (image != null && image.sprite != null) line += " sprite=" + image.sprite.name;
+            AudioSource audio = g.GetComponent<AudioSource>();
+            if (audio != null && audio.isPlaying && audio.clip != null) line += " playing " + audio.clip.name;
             if (g.GetComponent<Collider2D>() != null) line += " at " + (Vector2)g.transform.position;
             Console.WriteLine(line);
         }

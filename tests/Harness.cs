@@ -12,7 +12,10 @@ public static class Harness
 {
     static bool registered;
 
-    /// <summary>A new run in memory; prefs are "key=int" pairs set before the scene loads.</summary>
+    /// <summary>Debug.Log lines and scene loads of the current run, as the host prints them.</summary>
+    public static readonly List<string> Logs = new List<string>();
+
+    /// <summary>A new run in memory; prefs are (key, int, float or string) pairs set before the scene loads.</summary>
     public static void Start(string scene = "Scenes/StartScene", params (string key, object value)[] prefs)
     {
         if (!registered) { Layouts.Register(); registered = true; }
@@ -28,7 +31,8 @@ public static class Harness
         ReCTimer_script.IsStartRevert = false;
         ReCTimer_script.ReCTimer = 0;
         EngineHost.Errors.Clear();
-        EngineHost.Log = s => { };
+        Logs.Clear();
+        EngineHost.Log = Logs.Add;
         EngineHost.Start(scene);
     }
 

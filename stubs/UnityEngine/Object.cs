@@ -72,7 +72,7 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public bool activeSelf => activeSelfFlag;
         public bool activeInHierarchy => activeSelfFlag && !destroyed && (tr.parent == null || tr.parent.gameObject.activeInHierarchy);
-        [Obsolete] public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
+        public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
         internal bool InScene => !isAsset && !destroyed && activeInHierarchy;
 
         public void SetActive(bool value)
