@@ -16,13 +16,13 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
-        public float gravityScale = 1, mass = 1;
+        public float gravityScale = 1;
         public RigidbodyConstraints2D constraints;
         public Vector2 velocity;
 
         public void AddForce(Vector2 force) => AddForce(force, ForceMode2D.Force);
         public void AddForce(Vector2 force, ForceMode2D mode) =>
-            velocity += mode == ForceMode2D.Impulse ? force / mass : force / mass * Time.fixedDeltaTime;
+            velocity += mode == ForceMode2D.Impulse ? force : force * Time.fixedDeltaTime;
     }
 
     public abstract class Collider2D : Behaviour
@@ -67,16 +67,13 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
-        public Rigidbody2D rigidbody => collider.attachedRigidbody;
-        public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider.gameObject;
+        public GameObject gameObject => collider.attachedRigidbody != null ? collider.attachedRigidbody.gameObject : collider.gameObject;
         public Transform transform => gameObject.transform;
     }
 
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
-        public Vector2 point { get; internal set; }
         public float distance { get; internal set; }
         public Transform transform => collider?.transform;
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
@@ -85,7 +82,7 @@ namespace UnityEngine
     public static class Physics2D
     {
         public static bool queriesHitTriggers = true;
-        public static Vector2 gravity = new Vector2(0, -9.81f);
+        static readonly Vector2 gravity = new Vector2(0, -9.81f);
         const float ContactGap = 0.02f;
         static HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
 
@@ -113,7 +110,7 @@ namespace UnityEngine
                 c.Box(out Vector2 min, out Vector2 max);
                 float t0 = 0, t1 = distance;
                 if (!Slab(origin.x, d.x, min.x, max.x, ref t0, ref t1) || !Slab(origin.y, d.y, min.y, max.y, ref t0, ref t1)) continue;
-                if (t0 < best.distance) best = new RaycastHit2D { collider = c, distance = t0, point = origin + d * t0 };
+                if (t0 < best.distance) best = new RaycastHit2D { collider = c, distance = t0};
             }
             return best.collider == null ? new RaycastHit2D() : best;
         }
@@ -191,8 +188,8 @@ namespace UnityEngine
                 }
                 else if (!before.Contains((a, b)))
                 {
-                    Send(a, "OnCollisionEnter2D", new Collision2D { collider = b, otherCollider = a });
-                    Send(b, "OnCollisionEnter2D", new Collision2D { collider = a, otherCollider = b });
+                    Send(a, "OnCollisionEnter2D", new Collision2D { collider = b });
+                    Send(b, "OnCollisionEnter2D", new Collision2D { collider = a });
                 }
             }
             foreach (var (a, b) in before)

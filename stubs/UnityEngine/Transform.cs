@@ -5,8 +5,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space { World, Self }
-
     public class Transform : Component, IEnumerable
     {
         internal Vector3 localPos, localScl = Vector3.one;
@@ -17,7 +15,6 @@ namespace UnityEngine
         internal virtual void CopyFrom(Transform t) { localPos = t.localPos; localRot = t.localRot; localScl = t.localScl; }
 
         public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
-        public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
         public Vector3 localScale { get { return localScl; } set { localScl = value; } }
 
         public Vector3 lossyScale => parentTr == null ? localScl : Vector3.Scale(parentTr.lossyScale, localScl);
@@ -41,12 +38,11 @@ namespace UnityEngine
             set { localPos = parentTr == null ? value : parentTr.InverseTransformPoint(value); }
         }
 
-        public void Translate(Vector3 translation) => Translate(translation, Space.Self);
-        public void Translate(Vector3 translation, Space relativeTo) =>
-            position += relativeTo == Space.Self ? rotation * translation : translation;
+        // In the transform's own axes, as Unity's default Space.Self.
+        public void Translate(Vector3 translation) => position += rotation * translation;
 
         public Transform parent { get { return parentTr; } set { SetParent(value, true); } }
-        public Transform root => parentTr == null ? this : parentTr.root;
+        internal Transform root => parentTr == null ? this : parentTr.root;
 
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
