@@ -26,12 +26,18 @@ public static class BoardPrefabs
         EngineHost.RegisterPrefab("MapPrefab/ChestProp", () => FallingProp("ChestProp", "Enemy"));
         EngineHost.RegisterPrefab("MapPrefab/RoadBlock", () => FallingProp("RoadBlock", "Bomb"));
         EngineHost.RegisterPrefab("MapPrefab/BalancedPedal", Pedal);
-        EngineHost.RegisterPrefab("MapPrefab/HazardWall_Bottom/HazardWall_0", BottomHazardWall);
-        EngineHost.RegisterPrefab("MapPrefab/HazardWall_Bottom/ShankeHazardWall", BottomShankeWall);
-        EngineHost.RegisterPrefab("MapPrefab/HazardWall_Bottom/ConHazardWall", BottomConWall);
-        EngineHost.RegisterPrefab("MapPrefab/HazardWall_Left/HazardWall_1_0", LeftHazardWall);
-        EngineHost.RegisterPrefab("MapPrefab/HazardWall_Left/ShankeHazardWall_Left", LeftShankeWall);
-        EngineHost.RegisterPrefab("MapPrefab/HazardWall_Left/ConHazardWall_Left", LeftConWall);
+        EngineHost.RegisterPrefab("MapPrefab/HazardWall_Bottom/HazardWall_0", () => HazardWall<HazardWall_script>("HazardWall_0", false, 17,
+            (wall, scotch, touch) => { wall.Scotch = scotch; touch.hazardWall_Script = wall; }));
+        EngineHost.RegisterPrefab("MapPrefab/HazardWall_Bottom/ShankeHazardWall", () => HazardWall<ShankeHazardWall_script>("ShankeHazardWall", false, 17,
+            (wall, scotch, touch) => { wall.Scotch = scotch; touch.shankeHazardWall_Script = wall; }));
+        EngineHost.RegisterPrefab("MapPrefab/HazardWall_Bottom/ConHazardWall", () => HazardWall<ConHazardWall>("ConHazardWall", false, 20,
+            (wall, scotch, touch) => { wall.Scotch = scotch; touch.ConHazardWall = wall; }));
+        EngineHost.RegisterPrefab("MapPrefab/HazardWall_Left/HazardWall_1_0", () => HazardWall<HazardWall_Left_script>("HazardWall_1_0", true, 17,
+            (wall, scotch, touch) => { wall.Scotch = scotch; touch.hazardWall_Left_Script = wall; }));
+        EngineHost.RegisterPrefab("MapPrefab/HazardWall_Left/ShankeHazardWall_Left", () => HazardWall<ShankeHazardWall_Left_script>("ShankeHazardWall_Left", true, 17,
+            (wall, scotch, touch) => { wall.Scotch = scotch; touch.shankeHazardWall_Left_Script = wall; }));
+        EngineHost.RegisterPrefab("MapPrefab/HazardWall_Left/ConHazardWall_Left", () => HazardWall<ConHazardWall_Left_script>("ConHazardWall_Left", true, 20,
+            (wall, scotch, touch) => { wall.Scotch = scotch; touch.ConHazardWall_Left = wall; }));
     }
 
     /// <summary>
@@ -169,77 +175,11 @@ public static class BoardPrefabs
         return go;
     }
 
-    static GameObject BottomHazardWall()
-    {
-        GameObject scotch;
-        MouseDownSwitch_script touch;
-        GameObject go = HazardWall("HazardWall_0", false, 17, out scotch, out touch);
-        HazardWall_script wall = go.AddComponent<HazardWall_script>();
-        wall.Scotch = scotch;
-        touch.hazardWall_Script = wall;
-        return go;
-    }
-
-    static GameObject BottomShankeWall()
-    {
-        GameObject scotch;
-        MouseDownSwitch_script touch;
-        GameObject go = HazardWall("ShankeHazardWall", false, 17, out scotch, out touch);
-        ShankeHazardWall_script wall = go.AddComponent<ShankeHazardWall_script>();
-        wall.Scotch = scotch;
-        touch.shankeHazardWall_Script = wall;
-        return go;
-    }
-
-    static GameObject BottomConWall()
-    {
-        GameObject scotch;
-        MouseDownSwitch_script touch;
-        GameObject go = HazardWall("ConHazardWall", false, 20, out scotch, out touch);
-        ConHazardWall wall = go.AddComponent<ConHazardWall>();
-        wall.Scotch = scotch;
-        touch.ConHazardWall = wall;
-        return go;
-    }
-
-    static GameObject LeftHazardWall()
-    {
-        GameObject scotch;
-        MouseDownSwitch_script touch;
-        GameObject go = HazardWall("HazardWall_1_0", true, 17, out scotch, out touch);
-        HazardWall_Left_script wall = go.AddComponent<HazardWall_Left_script>();
-        wall.Scotch = scotch;
-        touch.hazardWall_Left_Script = wall;
-        return go;
-    }
-
-    static GameObject LeftShankeWall()
-    {
-        GameObject scotch;
-        MouseDownSwitch_script touch;
-        GameObject go = HazardWall("ShankeHazardWall_Left", true, 17, out scotch, out touch);
-        ShankeHazardWall_Left_script wall = go.AddComponent<ShankeHazardWall_Left_script>();
-        wall.Scotch = scotch;
-        touch.shankeHazardWall_Left_Script = wall;
-        return go;
-    }
-
-    static GameObject LeftConWall()
-    {
-        GameObject scotch;
-        MouseDownSwitch_script touch;
-        GameObject go = HazardWall("ConHazardWall_Left", true, 20, out scotch, out touch);
-        ConHazardWall_Left_script wall = go.AddComponent<ConHazardWall_Left_script>();
-        wall.Scotch = scotch;
-        touch.ConHazardWall_Left = wall;
-        return go;
-    }
-
     /// <summary>
     /// 陷阱墙: a solid box as the wall it stands for (floor 3 x 0.1, left 0.7 x 3), Animator, AudioSource, the
     /// "Scotch" tape child, and a "Switch" child whose collider takes the touch for the wall's script.
     /// </summary>
-    static GameObject HazardWall(string name, bool left, int layer, out GameObject scotch, out MouseDownSwitch_script touch)
+    static GameObject HazardWall<T>(string name, bool left, int layer, System.Action<T, GameObject, MouseDownSwitch_script> wire) where T : MonoBehaviour
     {
         GameObject go = new GameObject(name);
         go.tag = "HazardWall";
@@ -248,10 +188,10 @@ public static class BoardPrefabs
         Box(go, 0, 0, w, h, false);
         go.AddComponent<Animator>();
         go.AddComponent<AudioSource>();
-        scotch = Child(go, "Scotch", 0, 0);
+        GameObject scotch = Child(go, "Scotch", 0, 0);
         GameObject sw = Child(go, "Switch", 0, 0);
         Box(sw, 0, 0, w, h, true);
-        touch = sw.AddComponent<MouseDownSwitch_script>();
+        wire(go.AddComponent<T>(), scotch, sw.AddComponent<MouseDownSwitch_script>());
         return go;
     }
 
