@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public class BalancedPedal : MonoBehaviour
@@ -11,7 +12,7 @@ public class BalancedPedal : MonoBehaviour
         get { return leftPedalIsDown ; }
         set { leftPedalIsDown = value ; }
     }
-    private bool isDown ;
+    private Dictionary<Grid_script, bool> isDown = new Dictionary<Grid_script, bool>();
     private float moveSpeed = 2f ;
     public BoxCollider2D LeftCollider {
         get {return leftCollider ;}
@@ -139,7 +140,7 @@ public class BalancedPedal : MonoBehaviour
     private void OnTriggerEnter2D(Collider2D collision)
     {
         if (collision.tag == "Grid" && collision.GetComponent<Grid_script>() != null) {
-            isDown = collision.GetComponent<Grid_script>().down;
+            isDown[collision.GetComponent<Grid_script>()] = collision.GetComponent<Grid_script>().down;
             collision.GetComponent<Grid_script>().down = false;
             UnitySingleton<MainCamera_script>.Instance.OpenKey("All");
         }
@@ -148,7 +149,7 @@ public class BalancedPedal : MonoBehaviour
     private void OnTriggerExit2D(Collider2D collision)
     {
         if (collision.tag == "Grid" && collision.GetComponent<Grid_script>() != null) {
-            collision.GetComponent<Grid_script>().down = isDown;
+            collision.GetComponent<Grid_script>().down = isDown[collision.GetComponent<Grid_script>()];
             UnitySingleton<MainCamera_script>.Instance.OpenKey("All");
         }
     }

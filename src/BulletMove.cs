@@ -79,7 +79,7 @@ public class BulletMove : MonoBehaviour
             case "Enemy":
                 if (MyFort != null)
                 {
-                    if(!collision.name.Equals("ChestProp Clone"))
+                    if(!collision.name.Equals("ChestProp(Clone)"))
                     {
                         MyFort.CheckOneTime();
                     }

@@ -452,16 +452,22 @@ public class GameController : UnitySingleton<GameController>
                 long last = long.Parse(PlayerPrefs.GetString("LastTime"));
                 long between = (DateTime.Now.ToUniversalTime().Ticks - 621355968000000000L) / 10000000L - last;
 
-                // For less than a full period away, the deadline is moved back by the time away:
-                // 100 s away gives a deadline 200 s from now.
+                // For less than a full period away, the seconds left at leaving are reduced by the
+                // time away: 200 s left and 50 s away gives a deadline 150 s from now. A deadline
+                // already passed adds one retry, capped at ReMax, and a new period starts.
                 if (between < RevInt)
                 {
-                    ReCTimer_script.ReCTimer = Time.realtimeSinceStartup + RevInt - between;
-                    if (ReCTimer_script.ReCTimer <= 0)
+                    ReCTimer_script.ReCTimer = Time.realtimeSinceStartup + PlayerPrefs.GetFloat("LastTimer") - between;
+                    if (ReCTimer_script.ReCTimer <= Time.realtimeSinceStartup)
                     {
                         if (PlayerPrefs.GetInt("ReCount") + 1 <= ReMax)
                         {
                             PlayerPrefs.SetInt("ReCount", PlayerPrefs.GetInt("ReCount") + 1);
+                            if (GameObject.Find("ReCount_text") != null)
+                            {
+                                ReCount_text = GameObject.Find("ReCount_text").GetComponent<Text>();
+                                ReCount_text.text = PlayerPrefs.GetInt("ReCount").ToString();
+                            }
                             PlayerPrefs.SetString("LastTime", "");
                         }
                         ReCTimer_script.ReCTimer = Time.realtimeSinceStartup + RevInt;

@@ -737,7 +737,7 @@ public class Grid_script : MonoBehaviour
                                 {
                                     GameObject obj = Instantiate(princess);
                                     obj.transform.SetParent(this.gameObject.transform);
-                                    obj.transform.localPosition = new Vector2(-0.5f + k, -1);
+                                    obj.transform.localPosition = new Vector2(-0.5f + j, -1);
                                     if (obj.GetComponent<PrincessControl>() != null)
                                     {
                                         obj.GetComponent<PrincessControl>().Pos = pos;
@@ -841,7 +841,7 @@ public class Grid_script : MonoBehaviour
                                     case "CAPTAIN":
                                         GameObject captinobj = Instantiate(enemyCaptin);
                                         captinobj.transform.SetParent(this.gameObject.transform);
-                                        captinobj.transform.localPosition = new Vector2(-0.5f + k - 1, -1);
+                                        captinobj.transform.localPosition = new Vector2(-0.5f + j, -1);
                                         if (captinobj.GetComponent<EnemyCaptinControl>() != null)
                                         {
                                             captinobj.GetComponent<EnemyCaptinControl>().Pos = pos;
@@ -938,7 +938,7 @@ public class Grid_script : MonoBehaviour
                             case "CAPTAIN":
                                 GameObject captinobj2 = Instantiate(enemyCaptin);
                                 captinobj2.transform.SetParent(this.gameObject.transform);
-                                captinobj2.transform.localPosition = new Vector2(-0.5f + k, -1);
+                                captinobj2.transform.localPosition = new Vector2(-0.5f + j, -1);
                                 if (captinobj2.GetComponent<EnemyCaptinControl>() != null)
                                 {
                                     captinobj2.GetComponent<EnemyCaptinControl>().Pos = pos;
@@ -974,7 +974,7 @@ public class Grid_script : MonoBehaviour
                                             GameObject bombObj = Instantiate(bomb);
                                             MainCamera_script.Instance.bombList.Add(bombObj.GetComponent<BombControl>());
                                             bombObj.transform.SetParent(this.gameObject.transform);
-                                            bombObj.transform.localPosition = new Vector2(-0.5f + k - 1, -1);
+                                            bombObj.transform.localPosition = new Vector2(-0.5f + j, -1);
                                             break;
                                         case "GUN":
                                             k++;
@@ -983,7 +983,7 @@ public class Grid_script : MonoBehaviour
                                                 GameObject fortObj = Instantiate(fort);
                                                 MainCamera_script.Instance.fortList.Add(fortObj.GetComponent<FortControl>());
                                                 fortObj.transform.SetParent(this.gameObject.transform);
-                                                fortObj.transform.localPosition = new Vector2(-0.5f + k - 2, -1);
+                                                fortObj.transform.localPosition = new Vector2(-0.5f + j, -1);
                                                 fortObj.GetComponent<FortControl>().Init(false, true);
                                             }
                                             else
@@ -991,7 +991,7 @@ public class Grid_script : MonoBehaviour
                                                 GameObject fortObj = Instantiate(fort);
                                                 MainCamera_script.Instance.fortList.Add(fortObj.GetComponent<FortControl>());
                                                 fortObj.transform.SetParent(this.gameObject.transform);
-                                                fortObj.transform.localPosition = new Vector2(-0.5f + k - 2, -1);
+                                                fortObj.transform.localPosition = new Vector2(-0.5f + j, -1);
                                                 fortObj.GetComponent<FortControl>().Init(true, true);
                                             }
                                             break;
@@ -1004,7 +1004,7 @@ public class Grid_script : MonoBehaviour
                                                     GameObject fortObj = Instantiate(fort);
                                                     MainCamera_script.Instance.fortList.Add(fortObj.GetComponent<FortControl>());
                                                     fortObj.transform.SetParent(this.gameObject.transform);
-                                                    fortObj.transform.localPosition = new Vector2(-0.5f + k - 2, -1);
+                                                    fortObj.transform.localPosition = new Vector2(-0.5f + j, -1);
                                                     fortObj.GetComponent<FortControl>().Init(false, false);
                                                 }
                                                 else
@@ -1012,7 +1012,7 @@ public class Grid_script : MonoBehaviour
                                                     GameObject fortObj = Instantiate(fort);
                                                     MainCamera_script.Instance.fortList.Add(fortObj.GetComponent<FortControl>());
                                                     fortObj.transform.SetParent(this.gameObject.transform);
-                                                    fortObj.transform.localPosition = new Vector2(-0.5f + k - 2, -1);
+                                                    fortObj.transform.localPosition = new Vector2(-0.5f + j, -1);
                                                     fortObj.GetComponent<FortControl>().Init(true, false);
                                                 }
                                             }
@@ -1053,7 +1053,7 @@ public class Grid_script : MonoBehaviour
                                         case "WOODENCLUB":
                                             GameObject WeaponObj = Instantiate(woodenClub);
                                             WeaponObj.transform.SetParent(this.gameObject.transform);
-                                            WeaponObj.transform.localPosition = new Vector2(-0.5f + k - 1, -1);
+                                            WeaponObj.transform.localPosition = new Vector2(-0.5f + j, -1);
                                             if (WeaponObj.GetComponent<WeaponControl>() != null)
                                             {
                                                 WeaponObj.GetComponent<WeaponControl>().Pos = pos;
@@ -1096,7 +1096,7 @@ public class Grid_script : MonoBehaviour
                                         case "CHESTKEY":
                                             GameObject instckProp = Instantiate(ChestKey);
                                             instckProp.transform.parent = this.transform;
-                                            instckProp.transform.localPosition = new Vector2(-0.5f + k, -1);
+                                            instckProp.transform.localPosition = new Vector2(-0.5f + j, -1);
                                             if (instckProp.GetComponent<ChestKeyControl>() != null)
                                             {
                                                 instckProp.GetComponent<ChestKeyControl>().Pos = pos;
@@ -1110,34 +1110,34 @@ public class Grid_script : MonoBehaviour
                                 GameObject bombObj2 = Instantiate(bomb);
                                 MainCamera_script.Instance.bombList.Add(bombObj2.GetComponent<BombControl>());
                                 bombObj2.transform.SetParent(this.gameObject.transform);
-                                bombObj2.transform.localPosition = new Vector2(-0.5f + k, -1);
+                                bombObj2.transform.localPosition = new Vector2(-0.5f + j, -1);
                                 break;
                             case "GUN.RIGHT":
                                 GameObject fortObj2 = Instantiate(fort);
                                 MainCamera_script.Instance.fortList.Add(fortObj2.GetComponent<FortControl>());
                                 fortObj2.transform.SetParent(this.gameObject.transform);
-                                fortObj2.transform.localPosition = new Vector2(-0.5f + k, -1);
+                                fortObj2.transform.localPosition = new Vector2(-0.5f + j, -1);
                                 fortObj2.GetComponent<FortControl>().Init(false, true);
                                 break;
                             case "GUN.LEFT":
                                 GameObject fortObj3 = Instantiate(fort);
                                 MainCamera_script.Instance.fortList.Add(fortObj3.GetComponent<FortControl>());
                                 fortObj3.transform.SetParent(this.gameObject.transform);
-                                fortObj3.transform.localPosition = new Vector2(-0.5f + k, -1);
+                                fortObj3.transform.localPosition = new Vector2(-0.5f + j, -1);
                                 fortObj3.GetComponent<FortControl>().Init(true, true);
                                 break;
                             case "BURSTCANNON.RIGHT":
                                 GameObject fortObj4 = Instantiate(fort);
                                 MainCamera_script.Instance.fortList.Add(fortObj4.GetComponent<FortControl>());
                                 fortObj4.transform.SetParent(this.gameObject.transform);
-                                fortObj4.transform.localPosition = new Vector2(-0.5f + k, -1);
+                                fortObj4.transform.localPosition = new Vector2(-0.5f + j, -1);
                                 fortObj4.GetComponent<FortControl>().Init(false, false);
                                 break;
                             case "BURSTCANNON.LEFT":
                                 GameObject fortObj5 = Instantiate(fort);
                                 MainCamera_script.Instance.fortList.Add(fortObj5.GetComponent<FortControl>());
                                 fortObj5.transform.SetParent(this.gameObject.transform);
-                                fortObj5.transform.localPosition = new Vector2(-0.5f + k, -1);
+                                fortObj5.transform.localPosition = new Vector2(-0.5f + j, -1);
                                 fortObj5.GetComponent<FortControl>().Init(true, false);
                                 break;
                             case "WATER":
@@ -1176,7 +1176,7 @@ public class Grid_script : MonoBehaviour
                             case "WOODENCLUB":
                                 GameObject WeaponObj2 = Instantiate(woodenClub);
                                 WeaponObj2.transform.SetParent(this.gameObject.transform);
-                                WeaponObj2.transform.localPosition = new Vector2(-0.5f + k, -1);
+                                WeaponObj2.transform.localPosition = new Vector2(-0.5f + j, -1);
                                 if (WeaponObj2.GetComponent<WeaponControl>() != null)
                                 {
                                     WeaponObj2.GetComponent<WeaponControl>().Pos = pos;
@@ -1219,7 +1219,7 @@ public class Grid_script : MonoBehaviour
                             case "CHESTKEY":
                                 GameObject instckProp3 = Instantiate(ChestKey);
                                 instckProp3.transform.parent = this.transform;
-                                instckProp3.transform.localPosition = new Vector2(-0.5f + k, -1);
+                                instckProp3.transform.localPosition = new Vector2(-0.5f + j, -1);
                                 if (instckProp3.GetComponent<ChestKeyControl>() != null)
                                 {
                                     instckProp3.GetComponent<ChestKeyControl>().Pos = pos;

@@ -98,6 +98,7 @@ public class MainCamera_script : UnitySingleton<MainCamera_script> {
 				PlayerPrefs.SetInt("Next", 1);
                 PlayerPrefs.SetInt("Clear", 1);
                 UnityEngine.SceneManagement.SceneManager.LoadScene("Scenes/ClearScene");
+				enabled = false;
 				return;
 			}
 			if(PlayerPrefs.GetString("DIY") != "") {

@@ -175,6 +175,7 @@ public class PlayerControl : BaseNPCControl
                     }
                     else
                     {
+                        isWinner = true;
                         UnitySingleton<GameController>.Instance.Pass();
                     }
                 }

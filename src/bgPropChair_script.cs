@@ -69,6 +69,7 @@ public class bgPropChair_script : MonoBehaviour
             if (collision.gameObject.name == "ExpDis")
             {
                 IsHeat = true;
+                OnaTran.GetComponent<bgPropChair_script>().IsHeat = true;
                 ThisAnimator.SetBool("IsFFF", true);
                 if (transform.position.x > collision.transform.position.x)
                 {
@@ -88,6 +89,7 @@ public class bgPropChair_script : MonoBehaviour
             {
                 ThisAnimator.SetBool("IsFFF", true);
                 IsHeat = true;
+                OnaTran.GetComponent<bgPropChair_script>().IsHeat = true;
             }
         }
         else

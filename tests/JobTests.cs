@@ -291,6 +291,11 @@ public class JobTests
         Tap(Key(6), 6);                    // armed, it breaks under him
         Assert.True(Harness.Get<Grid_script>("GridS/grid_obj_3").down);
         Assert.True(Won);
+
+        Play(9);                           // a chair stands in the fire; one dropped on it catches fire from it
+        GameObject chair = Object.Instantiate(Resources.Load<GameObject>("bgProp/Chair"), new Vector3(4.25f, 7), Quaternion.identity);
+        Do("wait 1");
+        Assert.True(chair.GetComponent<bgPropChair_script>().IsHeat);
     }
 
     [Fact]
@@ -358,6 +363,10 @@ public class JobTests
         PlayerPrefs.SetString("LastTime", (long.Parse(PlayerPrefs.GetString("LastTime")) - 700).ToString());
         Do("focus on");                    // 700 s away: two refills
         Assert.Equal("2", Text("MainCanvas/ReCount_text"));
+        Do("wait 10", "focus off");
+        PlayerPrefs.SetString("LastTime", (long.Parse(PlayerPrefs.GetString("LastTime")) - 295).ToString());
+        Do("focus on");                    // 295 s away with 290 s left: one refill
+        Assert.Equal("3", Text("MainCanvas/ReCount_text"));
     }
 
     [Fact]
