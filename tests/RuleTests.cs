@@ -1,4 +1,4 @@
-// The rules the jobs rest on, one level below tests/JobTests.cs: path finding, edge flags, pulls, retries,
+// The rules the game rests on, one level below tests/PlayTests.cs: path finding, edge flags, pulls, retries,
 // the pass panel's Next, the level list and the language, each driven on a scene loaded through the harness.
 using System;
 using System.IO;

@@ -1,4 +1,4 @@
-// One test a job of shared/JOBS.md, played as a person plays it through the host: scene, clicks, taps, waits;
+// One test for each thing the game lets a player do, played as a person plays it through the host: scene, clicks, taps, waits;
 // results read from the game's objects, texts and PlayerPrefs.
 using System.IO;
 using System.Linq;
@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class JobTests
+public class PlayTests
 {
     const string Menu = "MainCanvas/", Over = "MainCanvas/GameOverUi/", Null = "MainCanvas/CountNullUi/";
 
@@ -29,7 +29,7 @@ public class JobTests
     static Vector3 At(string path) => Harness.Find(path).transform.position;
 
     [Fact]
-    public void Job01_MenuShowsLabelsSwitchesFromPrefsAndTheBoard()
+    public void MenuShowsLabelsSwitchesFromPrefsAndTheBoard()
     {
         Harness.Start("Scenes/StartScene", ("Music", 1), ("Bgm", 1), ("IsEnglish", 1));
         Assert.Equal("Start", Text(Menu + "Start_btn/Text"));
@@ -51,7 +51,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job02_SoundAndMusicSwitchesOnMenuAndInGame()
+    public void SoundAndMusicSwitchesOnMenuAndInGame()
     {
         Harness.Start();
         Assert.True(Bgm.isPlaying);
@@ -73,7 +73,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job03_LanguageSwitchReloadsMenuAndGameTextsFollow()
+    public void LanguageSwitchReloadsMenuAndGameTextsFollow()
     {
         Harness.Start();
         Assert.Equal("开始游戏", Text(Menu + "Start_btn/Text"));
@@ -90,7 +90,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job04_LevelListStartsUnlockedLevelsOnly()
+    public void LevelListStartsUnlockedLevelsOnly()
     {
         const string list = Menu + "SelectList_obj/", content = list + "Content/";
         Harness.Start("Scenes/StartScene", ("Next", 1), ("max", 3));
@@ -113,7 +113,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job05_StartLoadsTheSavedLevel()
+    public void StartLoadsTheSavedLevel()
     {
         Harness.Start();
         Do("click " + Menu + "Start_btn");
@@ -127,7 +127,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job06_ResetClearsProgressAndSoundButKeepsLanguage()
+    public void ResetClearsProgressAndSoundButKeepsLanguage()
     {
         Harness.Start("Scenes/StartScene", ("Next", 5), ("max", 5), ("ReCount", 3), ("Music", 1), ("Bgm", 1), ("IsEnglish", 1));
         Assert.False(Shown(Menu + "ClearAllTips"));
@@ -146,7 +146,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job07_QuitEndsTheHost()
+    public void QuitEndsTheHost()
     {
         Harness.Start();
         Do("click " + Menu + "Quit_btn", "click " + Menu + "Start_btn");
@@ -155,7 +155,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job08_LevelLoadBuildsTheBoardFitsCameraAndSpendsARetry()
+    public void LevelLoadBuildsTheBoardFitsCameraAndSpendsARetry()
     {
         Play(3, ("ReCount", 12));
         Assert.Equal("第3关", Text("MainCanvas/CheckPoint_Text"));
@@ -174,7 +174,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job09_PullingPinsOpensEdgesAndMovesCharacters()
+    public void PullingPinsOpensEdgesAndMovesCharacters()
     {
         Play(7);
         const string player = "GridS/grid_obj_4/Player(Clone)", number = "Key_obj(Clone)/";
@@ -202,7 +202,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job10_WinShowsPassPanelNextLoadsNextLevelThenAllClear()
+    public void WinShowsPassPanelNextLoadsNextLevelThenAllClear()
     {
         Play(1);
         Do("click MainCanvas/Test_0/IKnow_btn", "wait 1");
@@ -224,7 +224,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job11_LoseShowsFailPanelRestartSpendsRetryHomeGoesToMenu()
+    public void LoseShowsFailPanelRestartSpendsRetryHomeGoesToMenu()
     {
         Play(3, ("ReCount", 12));
         Tap(Key(1), 4);                    // the pig reaches the player
@@ -243,7 +243,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job12_EnemiesPathFindClubBeatsPirateParriesCaptainAttacks()
+    public void EnemiesPathFindClubBeatsPirateParriesCaptainAttacks()
     {
         Play(2);
         Tap(Key(5), 3);                    // the player takes the club
@@ -270,7 +270,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job13_BombsFortsAndHazardWalls()
+    public void BombsFortsAndHazardWalls()
     {
         Play(3);
         Tap(Key(5), 3);                    // the bomb falls on the pig
@@ -299,7 +299,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job14_PauseStopsTimeAndResumesWithMusic()
+    public void PauseStopsTimeAndResumesWithMusic()
     {
         Play(3);
         Do("click MainCanvas/Stop_Btn");
@@ -318,7 +318,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job15_HudRestartReloadsAndSpendsThenOutOfRetries()
+    public void HudRestartReloadsAndSpendsThenOutOfRetries()
     {
         Play(3, ("ReCount", 2), ("MaxReCount", 12));
         Assert.Equal("1", Text("MainCanvas/ReCount_text"));
@@ -336,7 +336,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job16_RetriesRefillByVideoSkipWaitAndTimeAway()
+    public void RetriesRefillByVideoSkipWaitAndTimeAway()
     {
         Harness.Start();
         Do("click " + Menu + "Start_btn");
@@ -370,7 +370,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job17_TimeLimitAndClickLimitFromLevelData()
+    public void TimeLimitAndClickLimitFromLevelData()
     {
         Play(2);
         Assert.False(Shown("MainCanvas/ClickKeyNumber"));
@@ -392,7 +392,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job18_TipFreezesTimeUntilIKnow()
+    public void TipFreezesTimeUntilIKnow()
     {
         Play(1);
         Assert.True(Shown("MainCanvas/Test_0"));
@@ -409,7 +409,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job19_AllClearShowsTextsAndRestartCountOnce()
+    public void AllClearShowsTextsAndRestartCountOnce()
     {
         Harness.Start("Scenes/ClearScene", ("RestartCount", 3));
         Assert.Equal("完全通关", Text("MainCanvas/Text1"));
@@ -425,7 +425,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job20_DiyLevelIsReadFromTheSavedPath()
+    public void DiyLevelIsReadFromTheSavedPath()
     {
         string file = Path.GetTempFileName();
         File.WriteAllText(file, "[[\"0,0\",\"WALL\",\"WALL\",\"PLAYER\",\"NO\"],[\"0,1\",\"WALL\",\"KEY,-1.5,0,0,3\",\"NPC\",\"NO\"]," +
@@ -440,7 +440,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job21_BackgroundMusicIsOneOfTwoAndRestartsAfterStopping()
+    public void BackgroundMusicIsOneOfTwoAndRestartsAfterStopping()
     {
         Play(3);
         var clips = new System.Collections.Generic.HashSet<string>();
@@ -463,7 +463,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job22_OneAdsControllerKeptAcrossLoadsAsksForAVideo()
+    public void OneAdsControllerKeptAcrossLoadsAsksForAVideo()
     {
         Harness.Start();
         GameObject ads = Harness.Find("DontDestroyObj(Clone)");
