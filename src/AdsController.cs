@@ -126,11 +126,11 @@ public class AdsController : MonoBehaviour
 	#region RewardAd
 	private sealed class RewardVideoAdListener : IRewardVideoAdListener
     {
-        private AdsController example;
+        private AdsController adsController;
 
-        public RewardVideoAdListener(AdsController example)
+        public RewardVideoAdListener(AdsController adsController)
         {
-            this.example = example;
+            this.adsController = adsController;
         }
 
         public void OnError(int code, string message)
@@ -141,9 +141,9 @@ public class AdsController : MonoBehaviour
         public void OnRewardVideoAdLoad(RewardVideoAd ad)
         {
             Debug.Log("OnRewardVideoAdLoad");
-            ad.SetRewardAdInteractionListener(new RewardAdInteractionListener(example));
-            ad.SetDownloadListener(new AppDownloadListener(example));
-            example.rewardAd = ad;
+            ad.SetRewardAdInteractionListener(new RewardAdInteractionListener(adsController));
+            ad.SetDownloadListener(new AppDownloadListener(adsController));
+            adsController.rewardAd = ad;
         }
 
         public void OnExpressRewardVideoAdLoad(ExpressRewardVideoAd ad)
@@ -154,20 +154,20 @@ public class AdsController : MonoBehaviour
         public void OnRewardVideoCached()
         {
             Debug.Log("OnRewardVideoCached");
-            if (example.rewardAd != null)
+            if (adsController.rewardAd != null)
             {
-                example.rewardAd.IsDownloaded = true;
+                adsController.rewardAd.IsDownloaded = true;
             }
         }
     }
 
     private sealed class RewardAdInteractionListener : IRewardAdInteractionListener
     {
-        private AdsController example;
+        private AdsController adsController;
 
-        public RewardAdInteractionListener(AdsController example)
+        public RewardAdInteractionListener(AdsController adsController)
         {
-            this.example = example;
+            this.adsController = adsController;
         }
 
         public void OnAdShow()
@@ -183,14 +183,14 @@ public class AdsController : MonoBehaviour
         public void OnAdClose()
         {
             Debug.Log("rewardVideoAd close");
-            example.rewardAd = null;
-            example.LoadAds();
+            adsController.rewardAd = null;
+            adsController.LoadAds();
         }
 
         public void OnVideoComplete()
         {
             Debug.Log("rewardVideoAd complete");
-            example.OnVideoComplete();
+            adsController.OnVideoComplete();
         }
 
         public void OnVideoError()
@@ -208,11 +208,11 @@ public class AdsController : MonoBehaviour
     #region ExpressRewardAd
     private sealed class ExpressRewardVideoAdListener : IRewardVideoAdListener
     {
-        private AdsController example;
+        private AdsController adsController;
 
-        public ExpressRewardVideoAdListener(AdsController example)
+        public ExpressRewardVideoAdListener(AdsController adsController)
         {
-            this.example = example;
+            this.adsController = adsController;
         }
 
         public void OnError(int code, string message)
@@ -221,9 +221,9 @@ public class AdsController : MonoBehaviour
 
         public void OnRewardVideoAdLoad(RewardVideoAd ad)
         {
-            ad.SetRewardAdInteractionListener(new RewardAdInteractionListener(example));
-            ad.SetDownloadListener(new AppDownloadListener(example));
-            example.rewardAd = ad;
+            ad.SetRewardAdInteractionListener(new RewardAdInteractionListener(adsController));
+            ad.SetDownloadListener(new AppDownloadListener(adsController));
+            adsController.rewardAd = ad;
         }
 
         public void OnExpressRewardVideoAdLoad(ExpressRewardVideoAd ad)
@@ -240,11 +240,11 @@ public class AdsController : MonoBehaviour
 
     private sealed class AppDownloadListener : IAppDownloadListener
     {
-        private AdsController example;
+        private AdsController adsController;
 
-        public AppDownloadListener(AdsController example)
+        public AppDownloadListener(AdsController adsController)
         {
-            this.example = example;
+            this.adsController = adsController;
         }
 
         public void OnIdle()

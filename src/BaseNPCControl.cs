@@ -138,10 +138,10 @@ public class BaseNPCControl : MonoBehaviour
     /// <summary>
     /// 變成冰塊狀態
     /// </summary>
-    /// <param name="inForzen"></param>
-    protected virtual void Frozen(bool inForzen)
+    /// <param name="frozen"></param>
+    protected virtual void Frozen(bool frozen)
     {
-        if (inForzen)
+        if (frozen)
         {
             GetComponent<Animator>().speed = 0;
             GetComponent<SpriteRenderer>().color = new Color(0, 0.5f, 1);

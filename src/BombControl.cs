@@ -128,10 +128,10 @@ public class BombControl : MonoBehaviour
     /// <summary>
     /// 炸彈變成冰塊狀態
     /// </summary>
-    /// <param name="inForzen"></param>
-    private void Frozen(bool inForzen)
+    /// <param name="frozen"></param>
+    private void Frozen(bool frozen)
     {
-        if(inForzen)
+        if(frozen)
         {
             GetComponent<Animator>().speed =0 ;
             GetComponent<SpriteRenderer>().color = new Color(0, 0.5f, 1);

@@ -10,7 +10,7 @@ public class ConHazardWall_Left_script : MonoBehaviour
     private Collider2D ThisColl;
     private RaycastHit2D HitUp;
     private ConHazardWall_Left_script UpHW;
-    private RaycastHit2D HitDonw;
+    private RaycastHit2D HitDown;
     private ConHazardWall_Left_script DownHW;
     private AudioSource ThisSource;
 
@@ -106,11 +106,11 @@ public class ConHazardWall_Left_script : MonoBehaviour
                 }
             }
 
-            HitDonw = Physics2D.Raycast(new Vector2(transform.position.x, transform.position.y - 2.6f), Vector2.down, 2f, 1<<20);
-            if (HitDonw) {
-                DownHW = HitDonw.collider.GetComponent<ConHazardWall_Left_script>();
+            HitDown = Physics2D.Raycast(new Vector2(transform.position.x, transform.position.y - 2.6f), Vector2.down, 2f, 1<<20);
+            if (HitDown) {
+                DownHW = HitDown.collider.GetComponent<ConHazardWall_Left_script>();
                 if(DownHW == null) {
-                    ConHazardWall wall = HitDonw.collider.GetComponent<ConHazardWall>();
+                    ConHazardWall wall = HitDown.collider.GetComponent<ConHazardWall>();
                     if(wall.IsHazard && !wall.IsBreakAge) {
                         wall.BreakAge();
                     }

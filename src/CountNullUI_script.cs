@@ -67,9 +67,9 @@ public class CountNullUI_script : MonoBehaviour
     private float TimeOut()
     {
         if (PlayerPrefs.GetInt("ReCount") != 5) {
-            float a = ReCTimer_script.ReCTimer - Time.realtimeSinceStartup;
-            if (a >= 0) {
-                return a;
+            float timeLeft = ReCTimer_script.ReCTimer - Time.realtimeSinceStartup;
+            if (timeLeft >= 0) {
+                return timeLeft;
             }
             return 0;
         }

@@ -236,12 +236,12 @@ public class EnemyCaptinControl : BaseNPCControl
     /// <summary>
     /// 水手變成冰塊狀態
     /// </summary>
-    /// <param name="inForzen"></param>
-    protected override void Frozen(bool inForzen)
+    /// <param name="frozen"></param>
+    protected override void Frozen(bool frozen)
     {
-        base.Frozen(inForzen);
+        base.Frozen(frozen);
 
-        if (inForzen)
+        if (frozen)
         {
             gameObject.layer = 19;
         }

@@ -178,12 +178,12 @@ public class EnemyController : BaseNPCControl
     /// <summary>
     /// 怪物變成冰塊狀態
     /// </summary>
-    /// <param name="inForzen"></param>
-    protected override void Frozen(bool inForzen)
+    /// <param name="frozen"></param>
+    protected override void Frozen(bool frozen)
     {
-        base.Frozen(inForzen);
+        base.Frozen(frozen);
 
-        if (inForzen)
+        if (frozen)
         {
             gameObject.layer = 19;
         }

@@ -86,20 +86,20 @@ public class EnemyMovingState : FSMState
                             searchNodeTar = new SearchNode(npcGoto);
                             aStar = new AStar(searchNodePos, searchNodeTar, mapDic);
 
-                            Stack<SearchDirection> create = aStar.StartAI();
+                            Stack<SearchDirection> pigStack = aStar.StartAI();
 
-                            if (create!=null)
+                            if (pigStack!=null)
                             {
 
                                 if (toDoStack == null)
                                 {
-                                    toDoStack = create;
+                                    toDoStack = pigStack;
                                 }
                                 else
                                 {
-                                    if (create.Count > 0 && create.Count < toDoStack.Count)
+                                    if (pigStack.Count > 0 && pigStack.Count < toDoStack.Count)
                                     {
-                                        toDoStack = create;
+                                        toDoStack = pigStack;
                                     }
 
                                 }   

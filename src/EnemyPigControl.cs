@@ -154,11 +154,11 @@ public class EnemyPigControl : BaseNPCControl
 		fsm.AddState(moving);
 	}
 
-    protected override void Frozen(bool inForzen)
+    protected override void Frozen(bool frozen)
     {
-        base.Frozen(inForzen);
+        base.Frozen(frozen);
 
-        if (inForzen == true)
+        if (frozen == true)
         {
             gameObject.layer = 19;
         }

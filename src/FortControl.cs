@@ -17,7 +17,7 @@ public class FortControl : MonoBehaviour
         }
     }
 
-    private float shootDis = 0.3f;
+    private float shootInterval = 0.3f;
     private float timer;
 
     private bool onLeft = true;
@@ -92,7 +92,7 @@ public class FortControl : MonoBehaviour
             timer += Time.deltaTime;
 
             // 發射子彈 delay
-            if (timer > shootDis)
+            if (timer > shootInterval)
             {
                 GameObject bullet = (GameObject)ObjectPool.instance.Get("Bullet", shootPoint.position, Quaternion.identity);
 
@@ -170,9 +170,9 @@ public class FortControl : MonoBehaviour
         }
     }
 
-    private void Frozen(bool inForzen)
+    private void Frozen(bool frozen)
     {
-        if (inForzen == true)
+        if (frozen == true)
         {
             GetComponent<Animator>().speed = 0;
             GetComponent<SpriteRenderer>().color = new Color(0, 0.5f, 1);

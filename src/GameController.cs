@@ -108,13 +108,13 @@ public class GameController : UnitySingleton<GameController>
 
         // Instantiate adds "(Clone)" to the copy's name, so this lookup finds the object made on
         // an earlier load. An AdsController is attached only when no such object is found.
-        GameObject DOnDess = GameObject.Find("DontDestroyObj(Clone)");
-        if (DOnDess == null)
+        GameObject dontDestroyObj = GameObject.Find("DontDestroyObj(Clone)");
+        if (dontDestroyObj == null)
         {
-            DOnDess = Instantiate(new GameObject("DontDestroyObj"));
-            if (DOnDess.GetComponent<AdsController>() == null)
+            dontDestroyObj = Instantiate(new GameObject("DontDestroyObj"));
+            if (dontDestroyObj.GetComponent<AdsController>() == null)
             {
-                DOnDess.AddComponent<AdsController>();
+                dontDestroyObj.AddComponent<AdsController>();
             }
         }
     }

@@ -256,14 +256,14 @@ public class Grid_script : MonoBehaviour
 
     string str1;//获取字符串
     string[] str2;//暂时存储处理字符串
-    JsonData JsonDD;
+    JsonData cellJson;
     /// <summary>
     /// 读取数据生成内容（已经替换过的自定义方法）
     /// 存入读取的json文件
     /// </summary>
     public void InitData(JsonData json)
     {
-        JsonDD = json;
+        cellJson = json;
         #region 自定义其他
         for (int i = 0; i < json.Count; i++)
         {
@@ -359,7 +359,7 @@ public class Grid_script : MonoBehaviour
                         GameObject keyobj = Instantiate(Key_obj, Vector2.zero, Quaternion.identity);
                         keyobj.transform.parent = this.transform;
                         keyobj.transform.localPosition = keyTrans;
-                        keyobj.GetComponent<Key_script>().ThisGridScrite = this;
+                        keyobj.GetComponent<Key_script>().ThisGridScript = this;
                         keyobj.GetComponent<Key_script>().InsThis(r,str2[4],false);
                         keyobj.GetComponent<Key_script>().IsStartScene = mainCamera_Script.IsStartScene;
                     }
@@ -403,7 +403,7 @@ public class Grid_script : MonoBehaviour
                         GameObject keyobj = Instantiate(Key_obj, Vector2.zero, Quaternion.identity);
                         keyobj.transform.parent = this.transform;
                         keyobj.transform.localPosition = keyTrans;
-                        keyobj.GetComponent<Key_script>().ThisGridScrite = this;
+                        keyobj.GetComponent<Key_script>().ThisGridScript = this;
                         keyobj.GetComponent<Key_script>().InsThis(r, str2[4], true);
                         keyobj.GetComponent<Key_script>().IsStartScene = mainCamera_Script.IsStartScene ;
                         keyobj.transform.parent = null;
@@ -448,7 +448,7 @@ public class Grid_script : MonoBehaviour
                         GameObject keyobj = Instantiate(Key_obj, Vector2.zero, Quaternion.identity);
                         keyobj.transform.parent = this.transform;
                         keyobj.transform.localPosition = keyTrans;
-                        keyobj.GetComponent<Key_script>().ThisGridScrite = this;
+                        keyobj.GetComponent<Key_script>().ThisGridScript = this;
                         keyobj.GetComponent<Key_script>().InsThis(r, str2[4], false);
                         keyobj.GetComponent<Key_script>().IsStartScene = mainCamera_Script.IsStartScene;
                         keyobj.GetComponent<Key_script>().IsDonDown = true;
@@ -493,7 +493,7 @@ public class Grid_script : MonoBehaviour
                         GameObject keyobj = Instantiate(Key_obj, Vector2.zero, Quaternion.identity);
                         keyobj.transform.parent = this.transform;
                         keyobj.transform.localPosition = keyTrans;
-                        keyobj.GetComponent<Key_script>().ThisGridScrite = this;
+                        keyobj.GetComponent<Key_script>().ThisGridScript = this;
                         keyobj.GetComponent<Key_script>().IsDonDown = true;
                         keyobj.GetComponent<Key_script>().InsThis(r, str2[4], false);
                         keyobj.GetComponent<Key_script>().IsStartScene = mainCamera_Script.IsStartScene;
@@ -592,7 +592,7 @@ public class Grid_script : MonoBehaviour
                         GameObject keyobj = Instantiate(Key_obj, Vector2.zero, Quaternion.identity);
                         keyobj.transform.parent = this.transform;
                         keyobj.transform.localPosition = keyTrans;
-                        keyobj.GetComponent<Key_script>().ThisGridScrite = this;
+                        keyobj.GetComponent<Key_script>().ThisGridScript = this;
                         keyobj.GetComponent<Key_script>().InsThis(r, str2[4], false);
                         keyobj.GetComponent<Key_script>().IsStartScene = mainCamera_Script.IsStartScene;
                     }
@@ -636,7 +636,7 @@ public class Grid_script : MonoBehaviour
                         GameObject keyobj = Instantiate(Key_obj, Vector2.zero, Quaternion.identity);
                         keyobj.transform.parent = this.transform;
                         keyobj.transform.localPosition = keyTrans;
-                        keyobj.GetComponent<Key_script>().ThisGridScrite = this;
+                        keyobj.GetComponent<Key_script>().ThisGridScript = this;
                         keyobj.GetComponent<Key_script>().InsThis(r, str2[4], true);
                         keyobj.GetComponent<Key_script>().IsStartScene = mainCamera_Script.IsStartScene;
                         keyobj.transform.parent = null;
@@ -681,7 +681,7 @@ public class Grid_script : MonoBehaviour
                         GameObject keyobj = Instantiate(Key_obj, Vector2.zero, Quaternion.identity);
                         keyobj.transform.parent = this.transform;
                         keyobj.transform.localPosition = keyTrans;
-                        keyobj.GetComponent<Key_script>().ThisGridScrite = this;
+                        keyobj.GetComponent<Key_script>().ThisGridScript = this;
                         keyobj.GetComponent<Key_script>().IsDonDown = true;
                         keyobj.GetComponent<Key_script>().InsThis(r, str2[4], false);
                         keyobj.GetComponent<Key_script>().IsStartScene = mainCamera_Script.IsStartScene;
@@ -849,13 +849,13 @@ public class Grid_script : MonoBehaviour
                                         }
                                         break;
                                     case "PIRATE":
-                                        GameObject pritrateobj = Instantiate(Priate);
-                                        pritrateobj.transform.SetParent(this.gameObject.transform);
-                                        pritrateobj.transform.localPosition = new Vector2(-0.5f + j, -1);
-                                        if (pritrateobj.GetComponent<EnemyController>() != null)
+                                        GameObject pirateObj = Instantiate(Priate);
+                                        pirateObj.transform.SetParent(this.gameObject.transform);
+                                        pirateObj.transform.localPosition = new Vector2(-0.5f + j, -1);
+                                        if (pirateObj.GetComponent<EnemyController>() != null)
                                         {
-                                            pritrateobj.GetComponent<EnemyController>().Pos = pos;
-                                            MainCamera_script.Instance.enemyList.Add(pritrateobj.GetComponent<EnemyController>());
+                                            pirateObj.GetComponent<EnemyController>().Pos = pos;
+                                            MainCamera_script.Instance.enemyList.Add(pirateObj.GetComponent<EnemyController>());
                                         }
                                         break;
                                 }
@@ -1082,16 +1082,16 @@ public class Grid_script : MonoBehaviour
                                             insRoadBlock.transform.localPosition = new Vector2(0, 0.5f);
                                             break;
                                         case "BALANCEDPEDAL.TRUE":
-                                            GameObject inskkp = Instantiate(BalancedPedal);
-                                            inskkp.GetComponent<BalancedPedal>().Init(true);
-                                            inskkp.transform.parent = this.transform;
-                                            inskkp.transform.localPosition = new Vector2(0, 1);
+                                            GameObject insBalancedPedal = Instantiate(BalancedPedal);
+                                            insBalancedPedal.GetComponent<BalancedPedal>().Init(true);
+                                            insBalancedPedal.transform.parent = this.transform;
+                                            insBalancedPedal.transform.localPosition = new Vector2(0, 1);
                                             break;
                                         case "BALANCEDPEDAL.FALSE":
-                                            GameObject inskkp2 = Instantiate(BalancedPedal);
-                                            inskkp2.GetComponent<BalancedPedal>().Init(false);
-                                            inskkp2.transform.parent = this.transform;
-                                            inskkp2.transform.localPosition = new Vector2(0, 1);
+                                            GameObject insBalancedPedal2 = Instantiate(BalancedPedal);
+                                            insBalancedPedal2.GetComponent<BalancedPedal>().Init(false);
+                                            insBalancedPedal2.transform.parent = this.transform;
+                                            insBalancedPedal2.transform.localPosition = new Vector2(0, 1);
                                             break;
                                         case "CHESTKEY":
                                             GameObject instckProp = Instantiate(ChestKey);
@@ -1205,16 +1205,16 @@ public class Grid_script : MonoBehaviour
                                 insRoadBlock2.transform.localPosition = new Vector2(0, 0f);
                                 break;
                             case "BALANCEDPEDAL.TRUE":
-                                GameObject inskkp3 = Instantiate(BalancedPedal);
-                                inskkp3.GetComponent<BalancedPedal>().Init(true);
-                                inskkp3.transform.parent = this.transform;
-                                inskkp3.transform.localPosition = new Vector2(0, 1);
+                                GameObject insBalancedPedal3 = Instantiate(BalancedPedal);
+                                insBalancedPedal3.GetComponent<BalancedPedal>().Init(true);
+                                insBalancedPedal3.transform.parent = this.transform;
+                                insBalancedPedal3.transform.localPosition = new Vector2(0, 1);
                                 break;
                             case "BALANCEDPEDAL.FALSE":
-                                GameObject inskkp4 = Instantiate(BalancedPedal);
-                                inskkp4.GetComponent<BalancedPedal>().Init(false);
-                                inskkp4.transform.parent = this.transform;
-                                inskkp4.transform.localPosition = new Vector2(0, 1);
+                                GameObject insBalancedPedal4 = Instantiate(BalancedPedal);
+                                insBalancedPedal4.GetComponent<BalancedPedal>().Init(false);
+                                insBalancedPedal4.transform.parent = this.transform;
+                                insBalancedPedal4.transform.localPosition = new Vector2(0, 1);
                                 break;
                             case "CHESTKEY":
                                 GameObject instckProp3 = Instantiate(ChestKey);
@@ -1292,9 +1292,9 @@ public class Grid_script : MonoBehaviour
     }
     void InsbgProp(string name)
     {
-        if (JsonDD[4].ToString().ToUpper() != "YES")
+        if (cellJson[4].ToString().ToUpper() != "YES")
         {
-            if (JsonDD[4].ToString().IndexOf(',') != 3)
+            if (cellJson[4].ToString().IndexOf(',') != 3)
             {
                 switch (name.ToUpper())
                 {
@@ -1317,16 +1317,16 @@ public class Grid_script : MonoBehaviour
                             else if (a > 0)
                             {
                                 int s = UnityEngine.Random.Range(0, 3);
-                                GameObject ChairObj = Instantiate(Table, Center_text[s].transform.position, Quaternion.identity);
-                                ChairObj.transform.parent = transform;
+                                GameObject TableObj = Instantiate(Table, Center_text[s].transform.position, Quaternion.identity);
+                                TableObj.transform.parent = transform;
                             }
                             else if (a == 0)
                             {
                                 #region ddd
                                 int s = UnityEngine.Random.Range(0, 3);
-                                GameObject Tarel = Instantiate(Barrel, Center_text[s].transform.position, Quaternion.identity);
-                                Tarel.transform.parent = transform;
-                                Tarel.transform.position = new Vector2(Center_text[s].transform.position.x, Center_text[s].transform.position.y + 0.2f);
+                                GameObject BarrelObj = Instantiate(Barrel, Center_text[s].transform.position, Quaternion.identity);
+                                BarrelObj.transform.parent = transform;
+                                BarrelObj.transform.position = new Vector2(Center_text[s].transform.position.x, Center_text[s].transform.position.y + 0.2f);
                                 #endregion
                             }
                         }
@@ -1342,15 +1342,15 @@ public class Grid_script : MonoBehaviour
                                 //蜡烛
                                 float x = UnityEngine.Random.Range(LeftUpPoint.position.x + 1, RightBottomPoint.position.x - 1);
                                 Vector2 vector = new Vector2(x, LeftUpPoint.position.y - 1.7f);
-                                GameObject canelObj = Instantiate(Candel, vector, Quaternion.identity);
-                                canelObj.transform.parent = transform;
+                                GameObject candelObj = Instantiate(Candel, vector, Quaternion.identity);
+                                candelObj.transform.parent = transform;
                             }
                             else
                             {
                                 //窗户
                                 Vector2 vector = new Vector2(LeftUpPoint.position.x + 1.3f, LeftUpPoint.position.y - 1.5f);
-                                GameObject canelObj = Instantiate(window, vector, Quaternion.identity);
-                                canelObj.transform.parent = transform;
+                                GameObject windowObj = Instantiate(window, vector, Quaternion.identity);
+                                windowObj.transform.parent = transform;
                             }
                             #endregion
                         }
@@ -1379,12 +1379,12 @@ public class Grid_script : MonoBehaviour
                             {
                                 int a = UnityEngine.Random.Range(0, 3);
                                 Vector2 vector2 = new Vector2(Center_text[a].transform.position.x, LeftUpPoint.position.y - 0.5f);
-                                GameObject canelObj = Instantiate(SChain, vector2, Quaternion.identity);
-                                canelObj.transform.parent = transform;
+                                GameObject chainObj = Instantiate(SChain, vector2, Quaternion.identity);
+                                chainObj.transform.parent = transform;
                                 int w = UnityEngine.Random.Range(0, 3);
                                 if (w < 1)
                                 {
-                                    canelObj.GetComponent<Animator>().SetBool("IsLog", true);
+                                    chainObj.GetComponent<Animator>().SetBool("IsLog", true);
                                 }
                             }
                         }
@@ -1402,68 +1402,68 @@ public class Grid_script : MonoBehaviour
     {
         if ((PlayerPrefs.GetInt("Clear") != 1))
         {
-            GameObject TestNOOB = mainCamera_Script.Test_0.transform.GetChild(0).gameObject;
-            bool b = false;
+            GameObject testImage = mainCamera_Script.Test_0.transform.GetChild(0).gameObject;
+            bool isChinese = false;
             if (UnitySingleton<Languages>.Instance.language == Language.Chinese)
             {
-                b = true;
+                isChinese = true;
             }
             switch (t)
             {
                 case "NOOB":
                     Time.timeScale = 0;
-                    TestNOOB.GetComponent<RectTransform>().sizeDelta = new Vector2(500, 400);
-                    if (b)
+                    testImage.GetComponent<RectTransform>().sizeDelta = new Vector2(500, 400);
+                    if (isChinese)
                     {
-                        TestNOOB.GetComponent<Image>().sprite = Resources.Load<Sprite>("TestImages/NoobCH");
+                        testImage.GetComponent<Image>().sprite = Resources.Load<Sprite>("TestImages/NoobCH");
                     }
                     else
                     {
-                        TestNOOB.GetComponent<Image>().sprite = Resources.Load<Sprite>("TestImages/NoobEN");
+                        testImage.GetComponent<Image>().sprite = Resources.Load<Sprite>("TestImages/NoobEN");
                     }
-                    TestNOOB.transform.parent.gameObject.SetActive(true);
+                    testImage.transform.parent.gameObject.SetActive(true);
                     break;
                 case "HAZARDWALL":
                     Time.timeScale = 0;
-                    TestNOOB.GetComponent<RectTransform>().sizeDelta = new Vector2(400, 500);
-                    TestNOOB.GetComponent<RectTransform>().localPosition = new Vector3(0, 100);
-                    if (b)
+                    testImage.GetComponent<RectTransform>().sizeDelta = new Vector2(400, 500);
+                    testImage.GetComponent<RectTransform>().localPosition = new Vector3(0, 100);
+                    if (isChinese)
                     {
-                        TestNOOB.GetComponent<Image>().sprite = Resources.Load<Sprite>("TestImages/HazardWallCH");
+                        testImage.GetComponent<Image>().sprite = Resources.Load<Sprite>("TestImages/HazardWallCH");
                     }
                     else
                     {
-                        TestNOOB.GetComponent<Image>().sprite = Resources.Load<Sprite>("TestImages/HazardWallEN");
+                        testImage.GetComponent<Image>().sprite = Resources.Load<Sprite>("TestImages/HazardWallEN");
                     }
-                    TestNOOB.transform.parent.gameObject.SetActive(true);
+                    testImage.transform.parent.gameObject.SetActive(true);
                     break;
                 case "CONHAZARDWALL":
                     Time.timeScale = 0;
-                    TestNOOB.GetComponent<RectTransform>().sizeDelta = new Vector2(400, 500);
-                    TestNOOB.GetComponent<RectTransform>().localPosition = new Vector3(0, 100);
-                    if (b)
+                    testImage.GetComponent<RectTransform>().sizeDelta = new Vector2(400, 500);
+                    testImage.GetComponent<RectTransform>().localPosition = new Vector3(0, 100);
+                    if (isChinese)
                     {
-                        TestNOOB.GetComponent<Image>().sprite = Resources.Load<Sprite>("TestImages/ConHazardWallCH");
+                        testImage.GetComponent<Image>().sprite = Resources.Load<Sprite>("TestImages/ConHazardWallCH");
                     }
                     else
                     {
-                        TestNOOB.GetComponent<Image>().sprite = Resources.Load<Sprite>("TestImages/ConHazardWallEN");
+                        testImage.GetComponent<Image>().sprite = Resources.Load<Sprite>("TestImages/ConHazardWallEN");
                     }
-                    TestNOOB.transform.parent.gameObject.SetActive(true);
+                    testImage.transform.parent.gameObject.SetActive(true);
                     break;
                 case "SHANKEHAZARDWALL":
                     Time.timeScale = 0;
-                    TestNOOB.GetComponent<RectTransform>().sizeDelta = new Vector2(400, 500);
-                    TestNOOB.GetComponent<RectTransform>().localPosition = new Vector3(0, 100);
-                    if (b)
+                    testImage.GetComponent<RectTransform>().sizeDelta = new Vector2(400, 500);
+                    testImage.GetComponent<RectTransform>().localPosition = new Vector3(0, 100);
+                    if (isChinese)
                     {
-                        TestNOOB.GetComponent<Image>().sprite = Resources.Load<Sprite>("TestImages/ShankeHazardWallCH");
+                        testImage.GetComponent<Image>().sprite = Resources.Load<Sprite>("TestImages/ShankeHazardWallCH");
                     }
                     else
                     {
-                        TestNOOB.GetComponent<Image>().sprite = Resources.Load<Sprite>("TestImages/ShankeHazardWallEN");
+                        testImage.GetComponent<Image>().sprite = Resources.Load<Sprite>("TestImages/ShankeHazardWallEN");
                     }
-                    TestNOOB.transform.parent.gameObject.SetActive(true);
+                    testImage.transform.parent.gameObject.SetActive(true);
                     break;
             }
         }

@@ -10,7 +10,7 @@ public class Key_script : MonoBehaviour {
     public SpriteRenderer ThisSprite;   //SpriteRenderer组件.
     public Transform LenPoint;  //点.
     public Transform Animat_sprite, Animat_sprite2;     //动画点.
-    public Grid_script ThisGridScrite;  //Grid_script脚本.
+    public Grid_script ThisGridScript;  //Grid_script脚本.
     public BoxCollider2D triggerAxis;   //BoxCollider2D组件.
 
     public float Len;   //长度.
@@ -93,12 +93,12 @@ public class Key_script : MonoBehaviour {
             if (UnitySingleton<GameController>.Instance.OnNPCMove || Time.timeScale == 0)  //按键冷却|游戏暂停时.
                 return;
             if (PlayerPrefs.GetInt("Music") != 1) KeySource.Play();  //播放AudioSource组件上的声音.
-            if (ThisGridScrite.mainCamera_Script.ClickKeyNumberText.text != "")    //若点击次数不为空.
+            if (ThisGridScript.mainCamera_Script.ClickKeyNumberText.text != "")    //若点击次数不为空.
             {
-                int num = int.Parse(ThisGridScrite.mainCamera_Script.ClickKeyNumberText.text);    //记录点击次数.
-                if (num != 0) {
-                    num--;  //点击次数-1.
-                    ThisGridScrite.mainCamera_Script.ClickKeyNumberText.text = num.ToString();
+                int clicksLeft = int.Parse(ThisGridScript.mainCamera_Script.ClickKeyNumberText.text);    //记录点击次数.
+                if (clicksLeft != 0) {
+                    clicksLeft--;  //点击次数-1.
+                    ThisGridScript.mainCamera_Script.ClickKeyNumberText.text = clicksLeft.ToString();
                 }else {
                     UnitySingleton<GameController>.Instance.GameOver(0);    //游戏失败.
                     return;

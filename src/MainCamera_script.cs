@@ -140,32 +140,32 @@ public class MainCamera_script : UnitySingleton<MainCamera_script> {
     }
 
     void InsGrid(GameObject grid, JsonData jsondata) {
-        string[] mm;
+        string[] rowCol;
         int i = 0;
         string strI = i.ToString();
         int maxlen = 0;
 		for(int x = 0; x < jsondata.Count; x++) {
-			mm = jsondata[x][0].ToString().Split(',');
-			if(mm[0] == strI) {
-				int ipos = int.Parse(mm[1]) + 1;
+			rowCol = jsondata[x][0].ToString().Split(',');
+			if(rowCol[0] == strI) {
+				int ipos = int.Parse(rowCol[1]) + 1;
 				if(ipos > maxlen) maxlen = ipos;
 			} else {
 				OnAOnAGrid = null; i++;
 				strI = i.ToString();
 				pos.y += size.y;
 			}
-			int j = int.Parse(mm[1]);
+			int j = int.Parse(rowCol[1]);
 			pos.x = j * size.x;
-			GameObject A = Instantiate (grid, pos, Quaternion.identity) as GameObject;
-			A.GetComponent<Grid_script>().mainCamera_Script = this;		//获取Grid_script脚本的mainCamera_Script变量
-            A.name = "grid_obj_" + x;
-			A.transform.parent = GridS;
-			if(x != 0) A.GetComponent<Grid_script>().OnAGrid = OnAOnAGrid;
-            Grid_script S = A.GetComponent<Grid_script>();
-            OnAOnAGrid = S;
-            S.InitData(jsonData[x]);
-            mapDic.Add(S.Pos, S);
-            if (x < 1) size = A.GetComponent<RectTransform>().sizeDelta;
+			GameObject gridObj = Instantiate (grid, pos, Quaternion.identity) as GameObject;
+			gridObj.GetComponent<Grid_script>().mainCamera_Script = this;		//获取Grid_script脚本的mainCamera_Script变量
+            gridObj.name = "grid_obj_" + x;
+			gridObj.transform.parent = GridS;
+			if(x != 0) gridObj.GetComponent<Grid_script>().OnAGrid = OnAOnAGrid;
+            Grid_script gridScript = gridObj.GetComponent<Grid_script>();
+            OnAOnAGrid = gridScript;
+            gridScript.InitData(jsonData[x]);
+            mapDic.Add(gridScript.Pos, gridScript);
+            if (x < 1) size = gridObj.GetComponent<RectTransform>().sizeDelta;
         }
 
         if (!IsStartScene) {

@@ -68,10 +68,10 @@ public class ShankeHazardWall_Left_script : MonoBehaviour {
 	/// <summary>
 	/// 碰撞销毁.
 	/// </summary>
-	public void BreakAge(Transform Shanke) {
+	public void BreakAge(Transform hitter) {
 		if(!IsBreakAge) {
             if (PlayerPrefs.GetInt("Music") != 1) ThisSource.Play();  //播放AudioSource组件上的声音.
-            if (Shanke.position.x > transform.position.x)
+            if (hitter.position.x > transform.position.x)
 				transform.rotation = Quaternion.Euler(0, 0, 180f);
 			ThisAnimat.SetBool("IsBreakAge", true);
 			IsBreakAge = true;

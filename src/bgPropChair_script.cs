@@ -48,11 +48,11 @@ public class bgPropChair_script : MonoBehaviour
             
             if (layer == 16 && IsHeat)
             {
-                bgPropChair_script TheChaier = collision.gameObject.GetComponent<bgPropChair_script>();
-                if(TheChaier != null && TheChaier.IsHeat == false)
+                bgPropChair_script otherChair = collision.gameObject.GetComponent<bgPropChair_script>();
+                if(otherChair != null && otherChair.IsHeat == false)
                 {
-                    TheChaier.IsHeat = true;
-                    TheChaier.GetComponent<Animator>().SetBool("IsFFF", true);
+                    otherChair.IsHeat = true;
+                    otherChair.GetComponent<Animator>().SetBool("IsFFF", true);
                 }
             }
         }
