@@ -53,8 +53,7 @@ public class EnemyAnimCtrl : MonoBehaviour
     }
     private void OnCollisionEnter2D(Collision2D collision)
     {
-        string _collosionTag = collision.collider.tag;
-        switch (_collosionTag)
+        switch (collision.collider.tag)
         {
             case "Player":
             case "Enemy":

@@ -45,8 +45,7 @@ public class EnemyPigAnimCtrl : MonoBehaviour
     }
     private void OnCollisionEnter2D(Collision2D collision)
     {
-        string _collosionTag = collision.collider.tag;
-        switch (_collosionTag)
+        switch (collision.collider.tag)
         {
             case "Player":
                 if (!collision.gameObject.GetComponent<PlayerControl>().OnWeapon)

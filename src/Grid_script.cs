@@ -1252,7 +1252,7 @@ public class Grid_script : MonoBehaviour
                 case 5:
                     try
                     {
-                        float time = float.Parse(str2[0]);
+                        float.Parse(str2[0]);
                     }
                     catch (Exception)
                     {
@@ -1266,7 +1266,7 @@ public class Grid_script : MonoBehaviour
                 case 6:
                     try
                     {
-                        float time = float.Parse(str2[0]);
+                        float.Parse(str2[0]);
                     }
                     catch (Exception)
                     {

@@ -156,7 +156,7 @@ public class MainCamera_script : UnitySingleton<MainCamera_script> {
 			}
 			int j = int.Parse(rowCol[1]);
 			pos.x = j * size.x;
-			GameObject gridObj = Instantiate (grid, pos, Quaternion.identity) as GameObject;
+			GameObject gridObj = Instantiate (grid, pos, Quaternion.identity);
 			gridObj.GetComponent<Grid_script>().mainCamera_Script = this;		//获取Grid_script脚本的mainCamera_Script变量
             gridObj.name = "grid_obj_" + x;
 			gridObj.transform.parent = GridS;

@@ -58,8 +58,7 @@ public class PlayerAnimCtrl : MonoBehaviour
     {
         if (player.OnWeapon)   //player在攻击状态时且碰撞到enemy
         {
-            string _collosionTag = collision.collider.tag;
-            switch (_collosionTag)
+            switch (collision.collider.tag)
             {
                 case "Enemy":
                 case "Captin":

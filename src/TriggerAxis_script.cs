@@ -53,7 +53,7 @@ public class TriggerAxis_script : MonoBehaviour
             {
                 Key_obj.grid_Scripts[index] = collision.GetComponent<Grid_script>();
                 Grid_script GridScript = collision.GetComponent<Grid_script>();
-                if ((int)Key_obj.Dir < 2)
+                if (Key_obj.Dir < 2)
                 {
                     GridScript.left = false;
                     if (GridScript.OnAGrid != null)
@@ -91,7 +91,7 @@ public class TriggerAxis_script : MonoBehaviour
             Grid_script GridScript = collision.GetComponent<Grid_script>();
             if (GridScript.Element == MapPixType.Stone)
                 return;
-            if ((int)Key_obj.Dir < 2)
+            if (Key_obj.Dir < 2)
             {
                 if (WallGridL != GridScript.gameObject)
                 {

@@ -26,8 +26,7 @@ public class bgPropCandel : MonoBehaviour
     //当出发的时候
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        string tag = collision.gameObject.tag;
-        switch (tag)
+        switch (collision.gameObject.tag)
         {
             case "Water":
                 if (!InWater)

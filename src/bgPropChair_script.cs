@@ -44,9 +44,8 @@ public class bgPropChair_script : MonoBehaviour
     {
         if (IsParent)
         {
-            int layer = collision.gameObject.layer;
             
-            if (layer == 16 && IsHeat)
+            if (collision.gameObject.layer == 16 && IsHeat)
             {
                 bgPropChair_script otherChair = collision.gameObject.GetComponent<bgPropChair_script>();
                 if(otherChair != null && otherChair.IsHeat == false)
