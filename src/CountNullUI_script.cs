@@ -66,7 +66,7 @@ public class CountNullUI_script : MonoBehaviour
 
     private float TimeOut()
     {
-        if (PlayerPrefs.GetInt("ReCount") != 5) {
+        if (PlayerPrefs.GetInt("ReCount") != GameController.ReMax) {
             float timeLeft = ReCTimer_script.ReCTimer - Time.realtimeSinceStartup;
             if (timeLeft >= 0) {
                 return timeLeft;

@@ -20,13 +20,13 @@ public class ReCTimer_script : MonoBehaviour {
         if (IsStartRevert) {
             if (ReCTimer != 0)
                 if (Time.realtimeSinceStartup >= ReCTimer) {
-                    if (PlayerPrefs.GetInt("ReCount") + 1 <= 5) {
+                    if (PlayerPrefs.GetInt("ReCount") + 1 <= GameController.ReMax) {
                         PlayerPrefs.SetInt("ReCount", PlayerPrefs.GetInt("ReCount") + 1);
-                        if (PlayerPrefs.GetInt("ReCount") == 5) {
+                        if (PlayerPrefs.GetInt("ReCount") == GameController.ReMax) {
                             ReCTimer = 0;
                             IsStartRevert = false;
                         } else {
-                            ReCTimer = Time.realtimeSinceStartup + 300;
+                            ReCTimer = Time.realtimeSinceStartup + GameController.RevInt;
                         }
                         if(GameObject.Find("ReCount_text") != null) {
                             ReCount_text = GameObject.Find("ReCount_text").GetComponent<Text>();
